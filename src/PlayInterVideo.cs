@@ -1,0 +1,68 @@
+using Qarth;
+
+namespace SydaTia.Game
+{
+    /// <summary>
+    /// 播放插屏广告
+    /// </summary>
+    public class PlayInterVideo : TMonoSingleton<PlayInterVideo>
+    {
+        int m_CurrentChaper;
+        private void OnEnable()
+        {
+            m_CurrentChaper = 0;
+        }
+        /// <summary>
+        /// Shows the interstitial only on games counted as due for the current chapter, and only
+        /// when ads are allowed and one is loaded.
+        /// </summary>
+        public void PlayAdInter()
+        {
+            if (IsPlay() == false)
+            {
+                return;
+            }
+
+            if (TSingleton<AdsMgr>.S.isNoAdsMode == false && TSingleton<AdsMgr>.S.GetAdInterface("Inter0").isAdReady == true)
+            {
+                AdDisplayer.Builder()
+                    .SetOnAdShowResultCallback(null)
+                    .SetRewardID("Inter0")
+                    .SetPlacementID(AdDefine.AD_PLACEMENT_MAIN_INTER)
+                    .Show("ShowInter");
+
+            }
+
+        }
+        private void AddGameFinishCount()
+        {
+            DataClassHandler<GameData>.data.SetGameFinishCount(DataClassHandler<GameData>.data.GetGameFinishCount() + 1);
+        }
+        /// <summary>
+        /// Every call advances the finish count, even when no ad is then shown. Entering a new
+        /// chapter resets the count to 1.
+        /// </summary>
+        private bool IsPlay()
+        {
+            //获取当前章节
+            int Cur_Level = TDLevelTable.GetData(TMonoSingleton<GameCtrl>.S.MissionData.CurLevel).chapter;
+
+            if (Cur_Level != m_CurrentChaper)
+            {
+                DataClassHandler<GameData>.data.SetGameFinishCount(1);
+            }
+
+            m_CurrentChaper = Cur_Level;
+            //当前章节插屏广告的时间间隔
+            int _interval = TDChapterTable.GetData(m_CurrentChaper).interval;
+
+            //当前屏幕计数除以间隔时间能整除则进行播放
+            bool IsInginal = (DataClassHandler<GameData>.data.GetGameFinishCount() % _interval == 0) ? true : false;
+
+            //加总的关卡计数
+            AddGameFinishCount();
+
+            return IsInginal;
+        }
+    }
+}
