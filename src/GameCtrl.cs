@@ -497,7 +497,7 @@ namespace SydaTia.Game
                                         {
                                             return;
                                         }
-                                        nextPosition = DoorHit.collider.transform.position;
+                                        nextPosition = DoorHit.collider.transform.position - Player.transform.forward;
                                     }
                                 }
                             }
