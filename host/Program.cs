@@ -3,6 +3,7 @@
 using Qarth;
 using SydaTia.Game;
 using System;
+using System.Linq;
 using UnityEngine;
 
 new GameObject("GameStart").AddComponent<GameStart>();
@@ -38,8 +39,10 @@ static void Report()
 {
     GameCtrl game = TMonoSingleton<GameCtrl>.S;
     string[] rows = game.MissionData.MissionCode.Split('_');
+    // Each item group (a '#'-separated segment holding a comma) takes one cell.
+    int columns = string.Concat(rows[0].Split('#').Select(s => s.Contains(",") ? "9" : s)).Length;
     Vector3 p = game.Player.transform.position;
     Console.WriteLine("level {0}: player at row {1}, column {2}; steps left {3}; grass left {4}",
-        game.MissionData.CurLevel, Math.Round((rows.Length - 1) / 2f - p.z), Math.Round(p.x + (rows[0].Length - 1) / 2f),
+        game.MissionData.CurLevel, Math.Round((rows.Length - 1) / 2f - p.z), Math.Round(p.x + (columns - 1) / 2f),
         game.MissionData.CurStepCount, game.AllGrass.Count);
 }

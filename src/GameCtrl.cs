@@ -300,12 +300,12 @@ namespace SydaTia.Game
             TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("StarLevel", MissionData.CurLevel.ToString());
             AllHang = MissionData.MissionCode.Split('_');
             NumberHang = AllHang.Length;
-            // Column count is taken from the first row only, so every row is expected to be as
-            // long as the first one after rewriting.
-            NumberLie = AllHang[0].Length;
             // This has to run after AllHang is split and before the cell loop, because the loop
             // relies on rows that are already rewritten and on the queued models.
             CheckString();
+            // Column count is taken from the first row only, so every row is expected to be as
+            // long as the first one after rewriting.
+            NumberLie = AllHang[0].Length;
             for (int i = 0; i < NumberHang; i++)
             {
                 for (int j = 0; j < AllHang[i].Length; j++)
@@ -464,18 +464,19 @@ namespace SydaTia.Game
             }
             Vector3 Temp_PlayerPos = Player.transform.position;
             // Stops one unit before the box that was hit, which is the cell in front of the
-            // blocker.
-            Vector3 nextPosition = hit.collider.transform.position - Player.transform.forward;
+            // blocker. With no box hit the player stays where it is.
+            Vector3 nextPosition = hit.collider == null ? Temp_PlayerPos : hit.collider.transform.position - Player.transform.forward;
             if (Physics.Raycast(KeyRay, out hitKey, 100, 1 << LayerMask.NameToLayer("Key")))
             {
-                if (hitKey.collider.tag == "DoorKey")
+                // Only a key in front of the blocker is reached.
+                if (hitKey.collider.tag == "DoorKey" && hitKey.distance < Distance)
                 {
                     GameObject DoorKey = hitKey.collider.transform.parent.gameObject;
                     Ray TestRay = new Ray(DoorKey.transform.position, Player.transform.forward);
                     RaycastHit TestHit;
                     Physics.Raycast(TestRay, out TestHit, 100, 1 << LayerMask.NameToLayer("Box"));
                     GameObject ObjDoor = null;
-                    if (TestHit.collider.name.Contains("Door"))
+                    if (TestHit.collider != null && TestHit.collider.name.Contains("Door"))
                     {
                         ObjDoor = TestHit.collider.transform.parent.gameObject;
                         if (TestHit.collider.tag == "RangeCollider")
@@ -498,6 +499,8 @@ namespace SydaTia.Game
                                             return;
                                         }
                                         nextPosition = DoorHit.collider.transform.position - Player.transform.forward;
+                                        // The move runs on to the box behind the door.
+                                        Distance = Vector3.Distance(Temp_PlayerPos, ObjDoor.transform.position) + DoorHit.distance;
                                     }
                                 }
                             }

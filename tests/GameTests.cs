@@ -30,6 +30,24 @@ public class GameTests
         Engine.Run(1);
     }
 
+    // Builds the given level code in place of the current level's, as CreatFloor builds a saved level.
+    static void BuildCode(string code)
+    {
+        TDLevel row = TDLevelTable.GetData(DataClassHandler<GameData>.data.GetCurLevel());
+        string saved = row.level;
+        row.level = code;
+        Game.DestroyFloor();
+        try
+        {
+            Game.CreatFloor(true);
+        }
+        finally
+        {
+            row.level = saved;
+        }
+        Engine.Run(1);
+    }
+
     static void AssertAt(float x, float z)
     {
         Assert.Equal(x, Game.Player.transform.position.x, 3);
@@ -45,6 +63,10 @@ public class GameTests
         Assert.Equal(5, Game.AllGrass.Count);
         AssertAt(-1.5f, 1);
         Assert.Equal(3, Game.MissionData.CurStepCount);
+        // Item groups in the first row take one cell each.
+        BuildCode("1#1,Door,1,Closed,0#111_1c0#1,DoorKey,0,Closed,0#1_11111");
+        AssertAt(-1, 0);
+        Assert.Equal(40, Game.MainCamera.fieldOfView, 3);
     }
 
     [Fact]
@@ -153,9 +175,15 @@ public class GameTests
         Boot(4);
         Swipe(200, 0);
         AssertAt(2, 0.5f);
+        // The collider stretches over the whole move, up to the wall's face.
+        Assert.Equal(4.5f, Game.PlayerCol.transform.parent.localScale.z, 3);
         Assert.Equal(5, Game.AllGrass.Count);
         Swipe(-200, 0);
         AssertAt(-2, 0.5f);
+        // A key behind a wall is not reached.
+        BuildCode("11111111_1c01#1,DoorKey,0,Closed,0##1,Door,1,Closed,0#01_10000001_11111111");
+        Swipe(200, 0);
+        AssertAt(-1.5f, 0.5f);
     }
 
     [Fact]
