@@ -122,17 +122,7 @@ public class GameTests
     public void A_malformed_item_group_stops_the_level_from_loading()
     {
         Boot(1);
-        TDLevel row = TDLevelTable.GetData(1);
-        string code = row.level;
-        row.level = "11111_1c#1,Window,1,Open,0#01_11111";
-        try
-        {
-            Assert.Throws<ArgumentException>(() => Game.CreatFloor(true));
-        }
-        finally
-        {
-            row.level = code;
-        }
+        Assert.Throws<ArgumentException>(() => BuildCode("11111_1c#1,Window,1,Open,0#01_11111"));
     }
 
     [Fact]
