@@ -45,7 +45,7 @@ namespace SydaTia.Game
         /// <summary>
         /// When you touch the screen,you can judge which fingers is working. 
         /// </summary>
-        private HedgehogTeam.EasyTouch.Gesture currentGesture;
+        private Gesture currentGesture;
         /// <summary>
         /// The Camera of the game scene
         /// </summary>
@@ -87,7 +87,7 @@ namespace SydaTia.Game
         /// Item models in the order they were loaded; CreatFloor takes from the front once for
         /// every '9' cell, so this order has to match the order of '9' cells read row by row.
         /// </summary>
-        private System.Collections.Generic.List<UnityEngine.GameObject> ItemModelList = new System.Collections.Generic.List<UnityEngine.GameObject>();
+        private List<GameObject> ItemModelList = new List<GameObject>();
         private Vector3 Inputpos = new Vector3();
         private Vector3 outputpos = new Vector3();
         /// <summary>
@@ -120,17 +120,16 @@ namespace SydaTia.Game
                         {
                             //Every Split
                             string[] strr = strkey[j].Split(',');
-                            List<ItemData> Temp_List = new List<ItemData>();
+                            List<ItemData> Temp_List;
                             // TryGetValue leaves Temp_List null when the id has not been seen yet;
                             // the null check further down creates the list in that case.
-                            Dic_ItemData.TryGetValue(strr[0].ToString(), out Temp_List);
-                            string String_2dformat = strr[0];
+                            Dic_ItemData.TryGetValue(strr[0], out Temp_List);
                             // Enum.Parse and int.Parse throw on a bad field, so a malformed item
                             // group stops the whole level from loading.
                             ItemType ItemType = (ItemType)System.Enum.Parse(typeof(ItemType), strr[1]);
                             int Main_k = int.Parse(strr[2]);
                             ItemState ItemState = (ItemState)System.Enum.Parse(typeof(ItemState), strr[3]);
-                            bool IsUnlimited = (int.Parse(strr[4]) == 0 ? false : true);
+                            bool IsUnlimited = int.Parse(strr[4]) != 0;
                             GameObject Temp_go = UnityExtensions.LoadRes(strr[1]);
                             ItemModelList.Add(Temp_go);
                             Temp_go.name = strkey[j];
@@ -166,7 +165,7 @@ namespace SydaTia.Game
             {
                 if (Dic_ItemData.ContainsKey(i.ToString()))
                 {
-                    List<ItemData> temp_data = new List<ItemData>();
+                    List<ItemData> temp_data;
                     Dic_ItemData.TryGetValue(i.ToString(), out temp_data);
                     ItemType temp_type = ItemType.none;
                     GameObject Temp_Obj0 = null;
@@ -200,16 +199,13 @@ namespace SydaTia.Game
                     switch (temp_type)
                     {
                         case ItemType.Door:
-                            ItemDoor Temp_door = new ItemDoor(Temp_Obj0, Temp_Obj1, temp_state, temp_isun);
-                            ItemList.Add(Temp_door);
+                            ItemList.Add(new ItemDoor(Temp_Obj0, Temp_Obj1, temp_state, temp_isun));
                             break;
                         case ItemType.Lazer:
-                            ItemLazer Temp_laze = new ItemLazer(Temp_Obj0, Temp_Obj1, temp_state, temp_isun);
-                            ItemList.Add(Temp_laze);
+                            ItemList.Add(new ItemLazer(Temp_Obj0, Temp_Obj1, temp_state, temp_isun));
                             break;
                         case ItemType.Target:
-                            ItemBounce Temp_Bounce = new ItemBounce(Temp_Obj0, Temp_Obj1, temp_state, temp_isun);
-                            ItemList.Add(Temp_Bounce);
+                            ItemList.Add(new ItemBounce(Temp_Obj0, Temp_Obj1, temp_state, temp_isun));
                             break;
                     }
 
@@ -373,10 +369,9 @@ namespace SydaTia.Game
             }
             // The field of view is eased over 0.5 s, and input opens only once the tween has
             // finished.
-            ProcessFunction Lane_PR = new ProcessFunction(0, 0, 1, 0.5f, (t) =>
+            new ProcessFunction(0, 0, 1, 0.5f, (t) =>
             {
-                float x = Mathf.Lerp(a, b, t);
-                MainCamera.fieldOfView = x;
+                MainCamera.fieldOfView = Mathf.Lerp(a, b, t);
             }, () =>
             {
                 Inputpos = new Vector3();
@@ -408,8 +403,7 @@ namespace SydaTia.Game
         }
         public bool IsFirstMission()
         {
-            bool Flag = false;
-            Flag = (DataClassHandler<GameData>.data.GetCurLevel() == 1);
+            bool Flag = DataClassHandler<GameData>.data.GetCurLevel() == 1;
             Log.e(Flag);
             return Flag;
         }
@@ -458,7 +452,7 @@ namespace SydaTia.Game
             float Distance = 0;
             // Box blockers cap the ray at 100 units. A Distance left at 0 means no blocker was
             // hit.
-            if (Physics.Raycast(MoveRay, out hit, 100, (1 << (LayerMask.NameToLayer("Box")))))
+            if (Physics.Raycast(MoveRay, out hit, 100, 1 << LayerMask.NameToLayer("Box")))
             {
                 Distance = hit.distance;
             }
@@ -573,7 +567,7 @@ namespace SydaTia.Game
                 col.gameObject.SetActive(false);
                 AllGrass.Remove(col.gameObject);
                 // After 1 s the effect returns to the pool and is hidden so it can be reused.
-                ProcessFunction Cut_Pr = new ProcessFunction(1, () =>
+                new ProcessFunction(1, () =>
                 {
                     Effect.transform.SetParent(GrassEffectRoot.transform);
                     Effect.SetActive(false);
@@ -684,7 +678,7 @@ namespace SydaTia.Game
                 Effect.transform.localRotation = Quaternion.Euler(Vector3.zero);
                 Effect.transform.localScale = new Vector3(0.5f, 0.5f, 0.65f);
                 Effect.transform.localPosition = new Vector3(0, 4.4f, -8.6f);
-                ProcessFunction Over3s = new ProcessFunction(2f, () =>
+                new ProcessFunction(2f, () =>
                 {
                     DestroyObj(Effect);
                     UIMgr.S.OpenTopPanel(UIID.WinPanel, null);
