@@ -110,47 +110,47 @@ namespace SydaTia.Game
                 if (AllHang[i].Contains("#"))
                 {
                     string AllWords = null;
-                    string[] strkey = AllHang[i].Split('#');
-                    for (int j = 0; j < strkey.Length; j++)
+                    string[] Segments = AllHang[i].Split('#');
+                    for (int j = 0; j < Segments.Length; j++)
                     {
                         // A segment holding a comma describes an item as
                         // id,type,main,state,unlimited. Segments without one are plain tile
                         // characters that are copied through.
-                        if (strkey[j].Contains(","))
+                        if (Segments[j].Contains(","))
                         {
                             //Every Split
-                            string[] strr = strkey[j].Split(',');
+                            string[] Fields = Segments[j].Split(',');
                             List<ItemData> Temp_List;
                             // TryGetValue leaves Temp_List null when the id has not been seen yet;
                             // the null check further down creates the list in that case.
-                            Dic_ItemData.TryGetValue(strr[0], out Temp_List);
+                            Dic_ItemData.TryGetValue(Fields[0], out Temp_List);
                             // Enum.Parse and int.Parse throw on a bad field, so a malformed item
                             // group stops the whole level from loading.
-                            ItemType ItemType = (ItemType)System.Enum.Parse(typeof(ItemType), strr[1]);
-                            int Main_k = int.Parse(strr[2]);
-                            ItemState ItemState = (ItemState)System.Enum.Parse(typeof(ItemState), strr[3]);
-                            bool IsUnlimited = int.Parse(strr[4]) != 0;
-                            GameObject Temp_go = UnityExtensions.LoadRes(strr[1]);
+                            ItemType ItemType = (ItemType)System.Enum.Parse(typeof(ItemType), Fields[1]);
+                            int Main_k = int.Parse(Fields[2]);
+                            ItemState ItemState = (ItemState)System.Enum.Parse(typeof(ItemState), Fields[3]);
+                            bool IsUnlimited = int.Parse(Fields[4]) != 0;
+                            GameObject Temp_go = UnityExtensions.LoadRes(Fields[1]);
                             ItemModelList.Add(Temp_go);
-                            Temp_go.name = strkey[j];
+                            Temp_go.name = Segments[j];
                             // The key is the id followed by the main flag. A second entry with the
                             // same id and the same main flag makes Add throw.
-                            Dic_ID2Obj.Add(strr[0] + Main_k.ToString(), Temp_go);
-                            ItemData Temp_data = new ItemData(ItemType, Main_k, strr[1], ItemState, IsUnlimited);
+                            Dic_ID2Obj.Add(Fields[0] + Main_k.ToString(), Temp_go);
+                            ItemData Temp_data = new ItemData(ItemType, Main_k, Fields[1], ItemState, IsUnlimited);
 
                             if (Temp_List == null)
                             {
                                 Temp_List = new List<ItemData>();
                             }
                             Temp_List.Add(Temp_data);
-                            Dic_ItemData[strr[0]] = Temp_List;
+                            Dic_ItemData[Fields[0]] = Temp_List;
                             // Each item takes up exactly one board cell, so a '9' stands in for it
                             // and keeps the row length right.
                             AllWords += "9";
 
                             continue;
                         }
-                        AllWords += strkey[j];
+                        AllWords += Segments[j];
                     }
                     //Every update code
                     AllHang[i] = AllWords;
@@ -255,7 +255,7 @@ namespace SydaTia.Game
                 return;
             if (!IsCanMove)
                 return;
-            TochByMouse();
+            TouchByMouse();
             for (int i = 0; i < ItemList.Count; i++)
             {
                 ItemList[i].CheckUpdate();
@@ -357,10 +357,10 @@ namespace SydaTia.Game
 
                 }
             }
-            float a = MainCamera.fieldOfView;
+            float FromFov = MainCamera.fieldOfView;
             // The camera widens by 5 degrees for each column beyond 7. Example: 9 columns with
             // MinFov 50 gives 60.
-            float b = MinFov + ((NumberLie - 7) / 2) * 10;
+            float ToFov = MinFov + ((NumberLie - 7) / 2) * 10;
             if (Player != null)
             {
                 // Grass cutting is subscribed after the items, which subscribe in their
@@ -371,7 +371,7 @@ namespace SydaTia.Game
             // finished.
             new ProcessFunction(0, 0, 1, 0.5f, (t) =>
             {
-                MainCamera.fieldOfView = Mathf.Lerp(a, b, t);
+                MainCamera.fieldOfView = Mathf.Lerp(FromFov, ToFov, t);
             }, () =>
             {
                 Inputpos = new Vector3();
@@ -512,14 +512,14 @@ namespace SydaTia.Game
             IsCanMove = false;
             // The player's collider is stretched along the path of the move so it sweeps every
             // grass tile it passes. Each swipe resets the stretch.
-            Vector3 scalet = new Vector3(1, 1, Distance);
+            Vector3 endScale = new Vector3(1, 1, Distance);
             // Time grows with distance, so speed stays constant. Example: 5 units at Speed 25
             // takes 0.2 s.
             float time = Distance / Speed;
             Move = new ProcessFunction(0, 0, 1, time, (a) =>
             {
                 Player.transform.position = Vector3.Lerp(Temp_PlayerPos, nextPosition, a);
-                PlayerCol.transform.parent.localScale = Vector3.Lerp(Vector3.one, scalet, a);
+                PlayerCol.transform.parent.localScale = Vector3.Lerp(Vector3.one, endScale, a);
             }, () =>
             {
                 MissionData.CurStepCount--;
@@ -581,7 +581,7 @@ namespace SydaTia.Game
         private void PlayerCtrl()
         {
         }
-        private void TochByMouse()
+        private void TouchByMouse()
         {
             if (Input.GetMouseButtonDown(0))
             {
