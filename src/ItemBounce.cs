@@ -50,17 +50,17 @@ namespace SydaTia.Game
                     }
                     TMonoSingleton<GameCtrl>.S.StopGame();
                     Anim.Play("Elastic");
-                    float hight = 7;
+                    float height = 7;
                     JumpPF = new ProcessFunction(0, 0, 1, 0.5f, (a) =>
                     {
                         // The player's collider is turned off during the flight so it does not cut
                         // grass or trigger items in mid-air.
                         MainPlayer.transform.GetComponentInChildren<Collider>().enabled = false;
-                        Vector3 a1 = Vector3.Lerp(m_Transform.transform.position, Target.transform.position, a);
+                        Vector3 GroundPos = Vector3.Lerp(m_Transform.position, Target.transform.position, a);
                         // The parabola 2h·a(1−a) is 0 at both ends and peaks at h/2 halfway. With
                         // h = 7 the peak is 3.5 units at a = 0.5.
-                        float a2 = -2 * hight * a * a + 2 * hight * a;
-                        MainPlayer.transform.position = a1 + Vector3.up * a2;
+                        float Lift = -2 * height * a * a + 2 * height * a;
+                        MainPlayer.transform.position = GroundPos + Vector3.up * Lift;
                     }, () =>
                     {
                         TMonoSingleton<GameCtrl>.S.ContinueGame();

@@ -7,10 +7,10 @@ namespace SydaTia.Game
     /// </summary>
     public class PlayInterVideo : TMonoSingleton<PlayInterVideo>
     {
-        int m_CurrentChaper;
+        int m_CurrentChapter;
         private void OnEnable()
         {
-            m_CurrentChaper = 0;
+            m_CurrentChapter = 0;
         }
         /// <summary>
         /// Shows the interstitial only on games counted as due for the current chapter, and only
@@ -45,24 +45,24 @@ namespace SydaTia.Game
         private bool IsPlay()
         {
             //获取当前章节
-            int Cur_Level = TDLevelTable.GetData(TMonoSingleton<GameCtrl>.S.MissionData.CurLevel).chapter;
+            int Cur_Chapter = TDLevelTable.GetData(TMonoSingleton<GameCtrl>.S.MissionData.CurLevel).chapter;
 
-            if (Cur_Level != m_CurrentChaper)
+            if (Cur_Chapter != m_CurrentChapter)
             {
                 DataClassHandler<GameData>.data.SetGameFinishCount(1);
             }
 
-            m_CurrentChaper = Cur_Level;
+            m_CurrentChapter = Cur_Chapter;
             //当前章节插屏广告的时间间隔
-            int _interval = TDChapterTable.GetData(m_CurrentChaper).interval;
+            int _interval = TDChapterTable.GetData(m_CurrentChapter).interval;
 
             //当前屏幕计数除以间隔时间能整除则进行播放
-            bool IsInginal = (DataClassHandler<GameData>.data.GetGameFinishCount() % _interval == 0) ? true : false;
+            bool IsDue = DataClassHandler<GameData>.data.GetGameFinishCount() % _interval == 0;
 
             //加总的关卡计数
             AddGameFinishCount();
 
-            return IsInginal;
+            return IsDue;
         }
     }
 }
