@@ -14,7 +14,7 @@ namespace SydaTia.Game
     {
         protected Transform m_Transform;
         protected ItemState m_State;
-        protected string ItemDestoryTag = "Destroy";
+        protected string ItemDestroyTag = "Destroy";
         protected GameObject MainPlayer;
         protected ColCut PlayerCollider;
         protected string ItemTag;
